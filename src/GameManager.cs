@@ -318,6 +318,7 @@ public class GameManager : MonoBehaviour {
     public void BackToMenu()
     {
 		loadingPanel.SetActive(true);
+		wasContinued = false;
     	Application.LoadLevel (0);
     }
     
