@@ -98,7 +98,7 @@ static class Scenes
 		Transform[] templates = new Transform[3];
 		for (int i = 0; i < templates.Length; i++)
 		{
-			GameObject root = Add("FallingObject" + (i + 1), null, false);
+			GameObject root = Add("FallingObject", null, false);
 			root.AddComponent<FallingObject>();
 			root.AddComponent<AudioSource>().clip = new AudioClip { name = "Break" };
 			Transform body = Add<Rigidbody>("Body", root.transform).transform;

@@ -3,11 +3,13 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 static class Example
 {
 	/// <summary>
-	/// A new working folder, so the saved prefs start empty or as the test writes them.
+	/// A new working folder, its saved prefs as the test writes them.
 	/// </summary>
 	public static string Folder(string prefs = "")
 	{
@@ -35,4 +37,17 @@ static class Example
 	}
 
 	public static string Run(string commands, string prefs = "", string screen = "") => RunIn(Folder(prefs), commands, screen);
+
+	/// <summary>
+	/// Each show with what was printed after it until the next; [0] is what came before the first.
+	/// </summary>
+	public static string[] Shows(string output) => Regex.Split(output, "(?m)^(?=level )");
+
+	public static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
+
+	/// <summary>
+	/// The numbers printed after each "NAME at (" in a show.
+	/// </summary>
+	public static float[][] Positions(string show, string name) => Regex.Matches(show, Regex.Escape(name) + @" at \(([^)]*)\)")
+		.Select(m => m.Groups[1].Value.Split(", ").Select(float.Parse).ToArray()).ToArray();
 }
