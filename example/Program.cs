@@ -21,6 +21,7 @@ static class Program
 		}
 		Host.buildLevel = Scenes.Build;
 		Host.Load(0);
+		// The first frame runs before the first command, so the level has started when it is shown.
 		Host.Frame(frameTime);
 		string line;
 		while (!Host.quit && (line = Console.ReadLine()) != null)
