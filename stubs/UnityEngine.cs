@@ -309,7 +309,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Ints: max is excluded.
 		/// </summary>
-		public static int Range(int min, int max) => min < max ? generator.Next(min, max) : min;
+		public static int Range(int min, int max) => generator.Next(min, max);
 
 		/// <summary>
 		/// Floats: max is included.
