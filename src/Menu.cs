@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
@@ -31,6 +32,7 @@ public class Menu : MonoBehaviour
 	public static int highscore = 0;
 	public static int playedGames = 0;
 	private float unloadAssetTimer = 0;
+	private bool facebookAppOpened;
 	
 	// Use this for initialization
 	void Start () 
@@ -118,14 +120,21 @@ public class Menu : MonoBehaviour
 		musicSource.volume = musicSetting / 2;
      }
      
-     private void OpenFacebookPage()
+     void OnApplicationPause(bool paused)
+     {
+		// the game is left when the Facebook app opens
+		facebookAppOpened |= paused;
+     }
+     
+     private IEnumerator OpenFacebookPage()
      {
 		// load the Facebook app if installed
-		float showTime = Time.timeSinceLevelLoad;
-		// If the app opens, focus usually leaves before the browser line below runs.
+		facebookAppOpened = false;
 		Application.OpenURL("fb://profile/000000000000000"); //The id of facebook page
+		// If the app opens, the game is paused within the second that this waits.
+		yield return new WaitForSeconds(1f);
 		// load the facebook page from the browser
-		if(Time.timeSinceLevelLoad - showTime <= 1f)
+		if(!facebookAppOpened)
 		{
 			Application.OpenURL("https://www.facebook.com/SampleStudioPage");
  		}
@@ -212,7 +221,7 @@ public class Menu : MonoBehaviour
      
      public void FollowUs()
      {
-     	OpenFacebookPage();
+     	StartCoroutine(OpenFacebookPage());
      }
      
      public void TeknoAxeSite()

@@ -2,6 +2,7 @@
 // src/ calls, plus the frame loop (Host) that the start in example/ drives in Unity's place. It is
 // not Unity: nothing is rendered, no physics is simulated and no sound is played.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -149,6 +150,27 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Component
 	{
+		/// <summary>
+		/// Runs the routine to its first yield now, then on at the end of the frame its wait ends in,
+		/// while this object is still in the scene and active.
+		/// </summary>
+		public void StartCoroutine(IEnumerator routine)
+		{
+			Host.Step(this, routine);
+		}
+	}
+
+	/// <summary>
+	/// A coroutine's wait of that many seconds of scaled time.
+	/// </summary>
+	public class WaitForSeconds
+	{
+		internal readonly float seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			this.seconds = seconds;
+		}
 	}
 
 	public class Transform : Component
@@ -557,6 +579,7 @@ namespace UnityEngine
 	{
 		internal const BindingFlags anyMember = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		internal static List<(GameObject obj, float when)> destroys = new List<(GameObject, float)>();
+		internal static List<(MonoBehaviour owner, IEnumerator routine, float when)> coroutines = new List<(MonoBehaviour, IEnumerator, float)>();
 		internal static int? levelToLoad;
 		internal static float time;
 		public static Action<int> buildLevel;
@@ -564,7 +587,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// One frame: time advances, Start runs once on each active script before its first
-		/// Update, Update on each active script, then the due destroys and a pending level load.
+		/// Update, Update on each active script, then the due coroutines, the due destroys and a
+		/// pending level load.
 		/// </summary>
 		public static void Frame(float seconds)
 		{
@@ -582,6 +606,14 @@ namespace UnityEngine
 				if (component.gameObject.activeInHierarchy)
 				{
 					Call(component, "Update");
+				}
+			}
+			foreach (var due in coroutines.Where(c => c.when <= time).ToList())
+			{
+				coroutines.Remove(due);
+				if (Active().Contains(due.owner))
+				{
+					Step(due.owner, due.routine);
 				}
 			}
 			foreach (var due in destroys.Where(d => d.when <= time).ToList())
@@ -609,6 +641,17 @@ namespace UnityEngine
 			Application.loadedLevel = level;
 			Time.timeSinceLevelLoad = 0;
 			buildLevel(level);
+		}
+
+		/// <summary>
+		/// Runs a coroutine to its next yield and keeps it until its wait ends.
+		/// </summary>
+		internal static void Step(MonoBehaviour owner, IEnumerator routine)
+		{
+			if (routine.MoveNext())
+			{
+				coroutines.Add((owner, routine, time + ((routine.Current as WaitForSeconds)?.seconds ?? 0)));
+			}
 		}
 
 		static List<Component> Active() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();

@@ -84,7 +84,7 @@ public class MenuTests
 	[Fact]
 	public void LinksOpenTheirUrls()
 	{
-		string output = Example.Run("click Menu ShowMoreApps\nclick Menu RateApp\nclick Menu ContactUs\nclick Menu FollowUs\nclick Menu TeknoAxeSite\n");
+		string output = Example.Run("click Menu ShowMoreApps\nclick Menu RateApp\nclick Menu ContactUs\nclick Menu FollowUs\nwait 1.1\nclick Menu TeknoAxeSite\n");
 		Assert.Contains("open https://play.google.com/store/apps/developer?id=Sample+Studio\n"
 			+ "open market://details?id=YOUR_APP_ID\n"
 			+ "open mailto:contact@samplestudio.example\n"
